@@ -1,0 +1,13 @@
+namespace GALREVAN.Framework.Services.EmailSender
+{
+    public class EmailSetting
+    {
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string Sender { get; set; }
+        public string Host { get; set; }
+        public bool EnableSsl { get; set; }
+        public int Port { get; set; }
+        public bool UseDefaultCredentials { get; set; }
+    }
+}
