@@ -20,7 +20,8 @@ namespace GALREVAN.Framework.Services.EmailSender {
          IEmailService emailService = services.BuildServiceProvider().GetRequiredService<IEmailService>();
 
          string subject = "Welcome to GALREVAN";
-         string body = "<p>Hello, your account is ready.</p>";
+         string body = new EmailTemplateService("GALREVAN.Framework.Templates")
+            .GetEmailBodyTemplate(args.Length > 1 ? args[1] : null, "EmailTemplate.html");
 #pragma warning disable CS0618
          bool sent = args.Length > 1
             ? await emailService.SendEmail(new Guid(args[1]), args[0], subject, body)
