@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using SmtpServer;
+using SmtpServer.Mail;
 using SmtpServer.Protocol;
 using SmtpServer.Storage;
 
@@ -91,8 +92,8 @@ namespace GALREVAN.Framework.Services.EmailSender {
           CancellationToken cancellationToken) {
          lock (_messages) {
             _messages.Add(new ReceivedMessage {
-               From = transaction.From.User + "@" + transaction.From.Host,
-               Recipients = transaction.To.Select(to => to.User + "@" + to.Host).ToArray(),
+               From = transaction.From.AsAddress(),
+               Recipients = transaction.To.Select(to => to.AsAddress()).ToArray(),
                Text = Encoding.UTF8.GetString(buffer.ToArray()),
             });
          }
