@@ -23,16 +23,13 @@ namespace GALREVAN.Framework.Services.EmailSender {
 
 
       private string GetManifestResource(string resourceName) {
-         string emailTemplate = string.Empty;
          var assembly = Assembly.GetExecutingAssembly();
          using (Stream stream = assembly.GetManifestResourceStream(resourceName)) {
             if (stream == null) {
-               return emailTemplate;
+               return string.Empty;
             }
             using (StreamReader reader = new StreamReader(stream)) {
-
-               emailTemplate = reader.ReadToEnd();
-               return emailTemplate;
+               return reader.ReadToEnd();
             }
          }
       }
